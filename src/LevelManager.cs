@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component. It has no behaviour.
+/// </summary>
+public class LevelManager : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}
