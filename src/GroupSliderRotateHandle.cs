@@ -38,9 +38,9 @@ public class GroupSliderRotateHandle : MonoBehaviour
         {
             Touch touch = TouchUtility.GetTouch();
             Vector3 endPos = mainCamera.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, -cameraZPos));
-            // Signed angle between the two touch points as seen from the world origin; the handle
-            // is turned by the change since the last frame.
-            float angle = AngleSigned(endPos, moveStart, Vector3.back);
+            // Signed angle between the two touch points as seen from the centre; the handle is
+            // turned by the change since the last frame.
+            float angle = AngleSigned(endPos - tranCenter.position, moveStart - tranCenter.position, Vector3.back);
             this.transform.RotateAround(tranCenter.position, Vector3.forward, angle);
             // Moving the reference point each frame makes the turn step by step rather than from
             // the start of the drag.

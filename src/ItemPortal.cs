@@ -27,9 +27,8 @@ public class ItemPortal : MonoBehaviour
             // Speed comes from the contact's relative velocity reversed, not the velocity set just
             // above.
             var m = p.relativeVelocity * -1;
-            // Rotates the velocity about the exit position, so for a velocity this adds the exit
-            // position to the result.
-            other.rigidbody.velocity = RotateRound(m, tranPortalOut.position, Vector3.forward, zMin);
+            // Rotates the velocity about the origin, turning its direction only.
+            other.rigidbody.velocity = RotateRound(m, Vector3.zero, Vector3.forward, zMin);
         }
     }
 

@@ -23,7 +23,7 @@ public static class TouchUtility
         }
     }
   
-    public static Touch GetTouch(int index)
+    public static Touch GetTouch(int index = 0)
     {
         if (!Application.isEditor)
         {

@@ -1,0 +1,6 @@
+public enum SoundName
+{
+    UIClick,
+    Shot1,
+    Saw1,
+}

@@ -1,0 +1,117 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.UI;
+using Xunit;
+
+public class GameToolTests
+{
+    [Fact]
+    public void ConversionsParseAndFormat()
+    {
+        Assert.Equal(2.5, "2.5".ToDouble());
+        Assert.Equal(0, "two".ToDouble());
+        Color color = GameTool.HexToColor("FF800040");
+        Assert.Equal(new[] { 1f, 128 / 255f, 0f, 64 / 255f }, new[] { color.r, color.g, color.b, color.a });
+        Assert.Equal("1.23,-4,0.5", new Vector3(1.234f, -4, 0.5f).Vector3ToString());
+        Assert.Equal(new Vector3(1.23f, -4, 0.5f), "1.23,-4,0.5".StringToVector3());
+        Assert.Equal("Win_First_Level", "Win".PointNameFirst(true));
+        Assert.Equal("Win_First", "Win".PointNameFirst(false));
+        Assert.Equal(90, GameTool.AngleSigned(Vector3.right, Vector3.up, Vector3.forward), 3);
+        Assert.Equal(-90, GameTool.AngleSigned(Vector3.right, Vector3.up, Vector3.back), 3);
+        Assert.Equal("please check the config!!!", 999.ToLangeuage());
+    }
+
+    [Fact]
+    public void GoldIsShortenedByThousandSteps()
+    {
+        Assert.Equal("999", 999d.GoldToString());
+        Assert.Equal("1.23K", 1234d.GoldToString());
+        Assert.Equal("12.3K", 12345d.GoldToString());
+        Assert.Equal("123K", 123456d.GoldToString());
+        Assert.Equal("1.00M", 1e6.GoldToString());
+        Assert.Equal("2.00aa", 2e15.GoldToString());
+    }
+
+    [Fact]
+    public void SceneHelpersFindPlaceAndCallBack()
+    {
+        GameWorld.Start();
+        Transform canvas = GameObject.Find("Canvas").transform;
+        Assert.Equal("0", canvas.FindObj<Text>("UIGameView(Clone)/lblGold").text);
+        Vector2 ui = new Vector3(1, 2, 0).WorldToUI((RectTransform)canvas);
+        Assert.Equal(1, ui.x, 3);
+        Assert.Equal(2, ui.y, 3);
+        Camera camera = Camera.main;
+        Vector3[] corners = camera.GetCameraFovPositionByDistance(10, camera.transform);
+        Assert.Equal(camera.ScreenToWorldPoint(new Vector3(0, 1080, 10)), corners[0]);
+        Assert.Equal(camera.ScreenToWorldPoint(new Vector3(1920, 0, 10)), corners[3]);
+
+        Transform moved = new GameObject("moved").transform;
+        moved.localPosition = Vector3.one;
+        moved.localScale = Vector3.one * 2;
+        moved.InitTrans();
+        Assert.Equal(Vector3.zero, moved.localPosition);
+        Assert.Equal(Vector3.one, moved.localScale);
+
+        int clicks = 0;
+        Button button = GameWorld.Find<Button>("UIGameView(Clone)/btnRestart");
+        button.SetBtnFunc(() => clicks += 10).SetBtnFunc(() => clicks++);
+        button.onClick.Invoke();
+        Assert.Equal(1, clicks);
+        Assert.Contains("UIClick", GameWorld.Sounds());
+
+        NavMeshAgent agent = new GameObject("agent").AddComponent<NavMeshAgent>();
+        agent.speed = 10;
+        agent.destination = new Vector3(3, 0, 4);
+        bool arrived = false;
+        agent.SetCallBack(agent.transform, () => arrived = true);
+        GameWorld.Run("wait 0.25");
+        Assert.False(arrived);
+        GameWorld.Run("wait 0.5");
+        Assert.True(arrived);
+    }
+
+    [Fact]
+    public void TimeComesFromTheServerOrTheLocalClock()
+    {
+        GameWorld.Start();
+        TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        int port = ((IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
+        Environment.SetEnvironmentVariable("WWW_BASE", "http://localhost:" + port);
+        long local = (DateTime.Now.Ticks - 621355968000000000L) / 10000000;
+        HttpListener server = TimeServer.Start("http://localhost:" + port + "/");
+        try
+        {
+            FetchTime();
+        }
+        finally
+        {
+            server.Stop();
+        }
+        // The reply is read as Hong Kong time: 8 hours behind, plus the local offset taken twice.
+        double offset = (DateTime.Now - DateTime.UtcNow).TotalSeconds;
+        long now = (DateTime.UtcNow.Ticks - 621355968000000000L) / 10000000;
+        Assert.InRange(GameTool.GetTime(), now - 28800 + 2 * offset - 3, now - 28800 + 2 * offset + 3);
+
+        FetchTime();
+        Assert.InRange(GameTool.GetTime(), local - 3, local + 5);
+        Environment.SetEnvironmentVariable("WWW_BASE", null);
+    }
+
+    // The request is real, so frames run until the answer or the failure has been taken.
+    static void FetchTime()
+    {
+        DateTime before = GameApp.VersionTime;
+        GameTool.GetServetTime();
+        for (int i = 0; i < 200 && GameApp.VersionTime == before; i++)
+        {
+            System.Threading.Thread.Sleep(20);
+            EngineHost.Step();
+        }
+    }
+}
