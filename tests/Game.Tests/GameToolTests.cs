@@ -57,7 +57,7 @@ public class GameToolTests
         Assert.Equal(Vector3.one, moved.localScale);
 
         int clicks = 0;
-        Button button = GameWorld.Find<Button>("UIGameView(Clone)/btnRestart");
+        Button button = new GameObject("button").AddComponent<Button>();
         button.SetBtnFunc(() => clicks += 10).SetBtnFunc(() => clicks++);
         button.onClick.Invoke();
         Assert.Equal(1, clicks);
