@@ -127,7 +127,8 @@ public static class Commands
                 o.WriteLine("  " + Name(t) + At(p.x, p.y) + (z == 0 ? "" : " rotation " + z));
                 foreach (var s in Active(t).Select(d => d.Find("picSize")).Where(s => s != null))
                 {
-                    o.WriteLine(FormattableString.Invariant($"    {Name(s.parent)} picSize {s.localScale.x:0.00}"));
+                    var h = Camera.main.WorldToScreenPoint(s.parent.position);
+                    o.WriteLine(FormattableString.Invariant($"    {Name(s.parent)}{At(h.x, h.y)} picSize {s.localScale.x:0.00}"));
                 }
             }
         }
