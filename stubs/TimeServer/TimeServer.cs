@@ -1,5 +1,6 @@
 // Stand-in for the public time server that GameTool.GetSeverTime asks: answers its path with the
-// current time as "0=<milliseconds since 1970>". Start: dotnet run --project stubs/TimeServer [prefix]
+// current Hong Kong time (UTC+8, which the caller takes off again) as "0=<milliseconds since 1970>".
+// Start: dotnet run --project stubs/TimeServer [prefix]
 using System;
 using System.Net;
 using System.Text;
@@ -33,7 +34,7 @@ public static class TimeServer
             }
             if (context.Request.Url.AbsolutePath == Path)
             {
-                byte[] body = Encoding.ASCII.GetBytes("0=" + DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+                byte[] body = Encoding.ASCII.GetBytes("0=" + DateTimeOffset.UtcNow.AddHours(8).ToUnixTimeMilliseconds());
                 context.Response.OutputStream.Write(body, 0, body.Length);
             }
             else

@@ -75,7 +75,7 @@ public class GameToolTests
     }
 
     [Fact]
-    public void TimeComesFromTheServerOrTheLocalClock()
+    public void TimeComesFromTheServerAndGameTimeOrFromTheLocalClock()
     {
         GameWorld.Start();
         TcpListener free = new TcpListener(IPAddress.Loopback, 0);
@@ -83,7 +83,6 @@ public class GameToolTests
         int port = ((IPEndPoint)free.LocalEndpoint).Port;
         free.Stop();
         Environment.SetEnvironmentVariable("WWW_BASE", "http://localhost:" + port);
-        long local = (DateTime.Now.Ticks - 621355968000000000L) / 10000000;
         HttpListener server = TimeServer.Start("http://localhost:" + port + "/");
         try
         {
@@ -93,13 +92,19 @@ public class GameToolTests
         {
             server.Stop();
         }
-        // The reply is read as Hong Kong time: 8 hours behind, plus the local offset taken twice.
+        // The Hong Kong reply less 8 hours, with the local offset taken twice as the code does.
         double offset = (DateTime.Now - DateTime.UtcNow).TotalSeconds;
-        long now = (DateTime.UtcNow.Ticks - 621355968000000000L) / 10000000;
-        Assert.InRange(GameTool.GetTime(), now - 28800 + 2 * offset - 3, now - 28800 + 2 * offset + 3);
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        Assert.InRange(GameTool.GetTime(), now + 2 * offset - 3, now + 2 * offset + 3);
+        long fetched = GameTool.GetTime();
+        GameWorld.Run("wait 10");
+        Assert.InRange(GameTool.GetTime() - fetched, 9, 11);
 
         FetchTime();
-        Assert.InRange(GameTool.GetTime(), local - 3, local + 5);
+        long local = (DateTime.Now.Ticks - 621355968000000000L) / 10000000;
+        Assert.InRange(GameTool.GetTime(), local - 2, local + 2);
+        GameWorld.Run("wait 10");
+        Assert.InRange(GameTool.GetTime(), local - 2, local + 2);
         Environment.SetEnvironmentVariable("WWW_BASE", null);
     }
 
