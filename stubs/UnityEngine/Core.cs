@@ -15,8 +15,6 @@ public class Object
     public static bool operator !=(Object a, Object b) => !(a == b);
     public override bool Equals(object o) => base.Equals(o);
     public override int GetHashCode() => base.GetHashCode();
-    public static T Instantiate<T>(T original) where T : Object => Prefabs.Clone(original, null, true);
-    public static T Instantiate<T>(T original, Transform parent) where T : Object => Prefabs.Clone(original, parent, false);
     public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
         Prefabs.Clone(original, parent, worldPositionStays);
     public static void Destroy(Object obj) => World.Destroy(obj);
@@ -102,8 +100,7 @@ public class Component : Object
 {
     public GameObject gameObject { get; internal set; }
     public Transform transform => gameObject.transform;
-    public override string name { get => gameObject.name; set => gameObject.name = value; }
-    public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+    public override string name => gameObject.name;
     public bool CompareTag(string t) => gameObject.CompareTag(t);
     public T GetComponent<T>() => gameObject.GetComponent<T>();
     public Component GetComponent(Type type) => gameObject.GetComponent(type);
@@ -116,7 +113,7 @@ public class Transform : Component, IEnumerable
     public Vector3 localPosition;
     public Quaternion localRotation = Quaternion.identity;
     public Vector3 localScale = Vector3.one;
-    public Transform parent { get => p; set => SetParent(value); }
+    public Transform parent => p;
     public void SetParent(Transform parent, bool worldPositionStays = true)
     {
         Vector3 wp = position, ws = lossyScale;
@@ -142,7 +139,7 @@ public class Transform : Component, IEnumerable
         get => p is null ? localRotation : p.rotation * localRotation;
         set => localRotation = p is null ? value : Quaternion.Inverse(p.rotation) * value;
     }
-    public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+    public Vector3 eulerAngles => rotation.eulerAngles;
     public Vector3 lossyScale => p is null ? localScale : Vector3.Scale(p.lossyScale, localScale);
     public Vector3 up => rotation * Vector3.up;
     public Vector3 right => rotation * Vector3.right;
@@ -169,10 +166,7 @@ public class Transform : Component, IEnumerable
         foreach (var s in path.Split('/')) if ((t = t.kids.Find(k => k.name == s)) is null) return null;
         return t;
     }
-    public int childCount => kids.Count;
-    public Transform GetChild(int index) => kids[index];
     public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
-    public int GetSiblingIndex() => p is null ? 0 : p.kids.IndexOf(this);
     public void SetAsFirstSibling() => MoveTo(0);
     public void SetAsLastSibling() => MoveTo(-1);
     void MoveTo(int i)
@@ -195,15 +189,7 @@ public class RectTransform : Transform
 public class Behaviour : Component
 {
     [SerializeField] bool m_Enabled = true;
-    public bool enabled
-    {
-        get => m_Enabled;
-        set
-        {
-            m_Enabled = value;
-            World.Refresh(gameObject);
-        }
-    }
+    public bool enabled => m_Enabled;
 }
 
 public class MonoBehaviour : Behaviour
@@ -251,12 +237,10 @@ public sealed class Coroutine : YieldInstruction
 public static class Time
 {
     internal static double now;
-    static readonly System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
     public static float deltaTime => EngineHost.FrameTime;
     public static float fixedDeltaTime => 0.02f;
     public static float time => (float)now;
     public static int frameCount { get; internal set; }
-    public static float realtimeSinceStartup => (float)watch.Elapsed.TotalSeconds;
 }
 
 public enum TouchPhase { Began, Moved, Ended }
@@ -310,7 +294,6 @@ public static class Random
 {
     static readonly System.Random rnd = new System.Random();
     public static int Range(int min, int max) => max > min ? rnd.Next(min, max) : min;
-    public static float Range(float min, float max) => min + (float)rnd.NextDouble() * (max - min);
 }
 
 [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

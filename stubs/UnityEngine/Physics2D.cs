@@ -9,7 +9,6 @@ namespace UnityEngine;
 public class PhysicsMaterial2D : Object
 {
     public float bounciness, friction = 0.4f;
-    public PhysicsMaterial2D() { }
     public PhysicsMaterial2D(string name) => m_name = name;
 }
 
@@ -32,7 +31,6 @@ internal struct Shape
 public abstract class Collider2D : Behaviour
 {
     public bool isTrigger;
-    public Vector2 offset;
     public PhysicsMaterial2D sharedMaterial;
     public Rigidbody2D attachedRigidbody
     {
@@ -57,10 +55,10 @@ public class BoxCollider2D : Collider2D
     internal override Shape Shape()
     {
         var t = transform;
-        Vector2 c = t.TransformPoint(offset), u = t.rotation * Vector3.right;
+        Vector2 c = t.position, u = t.rotation * Vector3.right;
         u = u.magnitude > 1e-6f ? u / u.magnitude : new Vector2(1, 0);
-        float hx = ((Vector2)t.TransformPoint(offset + new Vector2(size.x / 2, 0)) - c).magnitude;
-        float hy = ((Vector2)t.TransformPoint(offset + new Vector2(0, size.y / 2)) - c).magnitude;
+        float hx = ((Vector2)t.TransformPoint(new Vector2(size.x / 2, 0)) - c).magnitude;
+        float hy = ((Vector2)t.TransformPoint(new Vector2(0, size.y / 2)) - c).magnitude;
         return new Shape { c = c, u = u, v = new Vector2(-u.y, u.x), hx = hx, hy = hy };
     }
 }
@@ -71,7 +69,7 @@ public class CircleCollider2D : Collider2D
     internal override Shape Shape()
     {
         var s = transform.lossyScale;
-        return new Shape { circle = true, c = transform.TransformPoint(offset), r = radius * MathF.Max(MathF.Abs(s.x), MathF.Abs(s.y)) };
+        return new Shape { circle = true, c = transform.position, r = radius * MathF.Max(MathF.Abs(s.x), MathF.Abs(s.y)) };
     }
 }
 

@@ -59,7 +59,6 @@ public class Shader : Object
 public class Material : Object
 {
     readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-    internal Material() { }
     public Material(Shader shader) { }
     public void SetTexture(string name, Texture value) => textures[name] = value;
     public Texture GetTexture(string name) => textures.TryGetValue(name, out var t) ? t : null;
@@ -121,9 +120,7 @@ public class AnimationCurve
 // Records the names of the clips played.
 public class AudioSource : Behaviour
 {
-    public AudioClip clip;
     public readonly List<string> played = new List<string>();
-    public void Play() => played.Add(clip?.name);
     public void PlayOneShot(AudioClip clip) => played.Add(clip?.name);
 }
 

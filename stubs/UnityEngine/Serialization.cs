@@ -59,7 +59,6 @@ public static class PlayerPrefs
         d[key] = value;
         Write(d);
     }
-    public static bool HasKey(string key) => Read().ContainsKey(key);
     public static void DeleteAll() => Write(new Dictionary<string, int>());
 }
 

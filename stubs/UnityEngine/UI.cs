@@ -28,7 +28,6 @@ public class Toggle : MonoBehaviour
 public class Image : MonoBehaviour
 {
     public Sprite sprite;
-    public Color color = Color.white;
     public float fillAmount = 1;
 }
 
