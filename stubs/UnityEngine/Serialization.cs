@@ -47,19 +47,32 @@ public static class Resources
 // Kept in PLAYERPREFS_FILE (default PlayerPrefs.json beside the program), read and written on each call.
 public static class PlayerPrefs
 {
+    static string path;
+    static Dictionary<string, int> data;
     static string FilePath => Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") is { Length: > 0 } f
         ? f : Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json");
-    static Dictionary<string, int> Read() =>
-        File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(FilePath)) : new Dictionary<string, int>();
-    static void Write(Dictionary<string, int> d) => File.WriteAllText(FilePath, JsonSerializer.Serialize(d));
+    // The file is read once for each path it is pointed at, and written on every change.
+    static Dictionary<string, int> Read()
+    {
+        if (path != FilePath)
+        {
+            path = FilePath;
+            data = File.Exists(path) ? JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(path)) : new Dictionary<string, int>();
+        }
+        return data;
+    }
+    static void Write() => File.WriteAllText(path, JsonSerializer.Serialize(data));
     public static int GetInt(string key, int defaultValue = 0) => Read().TryGetValue(key, out var v) ? v : defaultValue;
     public static void SetInt(string key, int value)
     {
-        var d = Read();
-        d[key] = value;
-        Write(d);
+        Read()[key] = value;
+        Write();
     }
-    public static void DeleteAll() => Write(new Dictionary<string, int>());
+    public static void DeleteAll()
+    {
+        Read().Clear();
+        Write();
+    }
 }
 
 internal static class Prefabs
