@@ -125,6 +125,10 @@ public static class Commands
                 var p = Camera.main.WorldToScreenPoint(t.position);
                 var z = ((int)Math.Round(t.eulerAngles.z) % 360 + 539) % 360 - 179;
                 o.WriteLine("  " + Name(t) + At(p.x, p.y) + (z == 0 ? "" : " rotation " + z));
+                foreach (var f in t.GetComponent<MeshRenderer>()?.Floats ?? new Dictionary<string, float>())
+                {
+                    o.WriteLine(FormattableString.Invariant($"    {f.Key} {f.Value:0.00}"));
+                }
                 foreach (var s in Active(t).Select(d => d.Find("picSize")).Where(s => s != null))
                 {
                     var h = Camera.main.WorldToScreenPoint(s.parent.position);

@@ -70,7 +70,7 @@ public class PlayTests
     {
         GameManage game = GameWorld.Start();
         ItemCup cup = game.Cup.ListItem[0];
-        GameWorld.Run("press 960 540", "wait 1.1", "release", "wait 3");
+        GameWorld.Run("press 960 540", "wait 1.1", "release", "wait 4");
         Assert.Equal(6, cup.NowBalls);
         Assert.Equal(6, game.Cup.NowNum);
         Assert.Equal(1, game.NowLevelNumStar);
@@ -81,6 +81,7 @@ public class PlayTests
         Assert.Contains("star picStar2: 0.00", screen);
         Assert.Contains("btnComplet at (0, 0)", screen);
         Assert.Equal(-(6 / 10f * 0.8f - 0.4f), cup._meshRenderer.Floats["_FillAmount"], 3);
+        Assert.Contains("_WobbleX 0.00", screen);
         Assert.Contains("Saw1", GameWorld.Sounds());
         Assert.False(GameWorld.Shown("picSuccess"));
 
