@@ -3,6 +3,7 @@ using LocalModels.Bean;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -239,7 +240,7 @@ public static class GameTool
                 //获取服务器当前时间
                 string result = www.text.Substring(2);
                 DateTime startTime = DateTime.MinValue;
-                startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1)).AddMilliseconds(Convert.ToDouble(result));
+                startTime = new DateTime(1970, 1, 1).AddMilliseconds(Convert.ToDouble(result));
                 //设置时区
                 DateTime now = startTime.AddHours(-8);
                 DateTime beginTimeUtc = DateTime.UtcNow;
@@ -416,11 +417,11 @@ public static class GameTool
     /// <returns></returns>
     public static string Vector3ToString(this Vector3 from)
     {
-        // Values are rounded to two decimals. ToString uses the current culture, which
-        // StringToVector3 must match.
-        string nowx = ((float)Math.Round(from.x, 2)).ToString();
-        string nowy = ((float)Math.Round(from.y, 2)).ToString();
-        string nowz = ((float)Math.Round(from.z, 2)).ToString();
+        // Values are rounded to two decimals and written in the invariant culture, as
+        // StringToVector3 reads them.
+        string nowx = ((float)Math.Round(from.x, 2)).ToString(CultureInfo.InvariantCulture);
+        string nowy = ((float)Math.Round(from.y, 2)).ToString(CultureInfo.InvariantCulture);
+        string nowz = ((float)Math.Round(from.z, 2)).ToString(CultureInfo.InvariantCulture);
 
         return $"{nowx},{nowy},{nowz}";
     }
@@ -433,7 +434,7 @@ public static class GameTool
     {
         var strs = from.Split(',');
         // Needs at least three comma-separated parts.
-        return new Vector3(Single.Parse(strs[0]), Single.Parse(strs[1]), Single.Parse(strs[2]));
+        return new Vector3(Single.Parse(strs[0], CultureInfo.InvariantCulture), Single.Parse(strs[1], CultureInfo.InvariantCulture), Single.Parse(strs[2], CultureInfo.InvariantCulture));
     }
 
     /// <summary>

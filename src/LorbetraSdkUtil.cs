@@ -74,6 +74,7 @@ public class LorbetraSdkUtil : MonoBehaviour
         catch (Exception e)
         {
             Debug.LogError("Unity-ShowAD:" + e);
+            callback?.Invoke(false);
         }
     }
 

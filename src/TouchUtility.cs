@@ -10,10 +10,11 @@ public static class TouchUtility
     {
         get
         {
-            // In the editor, mouse button 0 stands for a single touch.
+            // In the editor, mouse button 0 stands for a single touch, counted on its release
+            // frame too, as a touch is on its Ended frame.
             if (Application.isEditor)
             {
-                if (Input.GetMouseButton(0) || Input.GetMouseButtonDown(0))
+                if (Input.GetMouseButton(0) || Input.GetMouseButtonDown(0) || Input.GetMouseButtonUp(0))
                 {
                     return 1;
                 }

@@ -95,6 +95,7 @@ public class UIGameView : UIBase
         int cupNum = GameManage.Instance.Cup.ListItem.Count;
         int canonNum = GameManage.Instance.Canon.ListItem.Count;
         // Cup ball counts drive the star fill and the completion check.
+        GameManage.Instance.Cup.ActionOnBallNumChanged -= CupOnActionOnBallNumChanged;
         GameManage.Instance.Cup.ActionOnBallNumChanged += CupOnActionOnBallNumChanged;
         ClearStar();
         nowLevelDataItem = DataModuleManger.GetDataModule<LevelDataModule>().GetItemDataById(GameManage.Instance.NowLevel);

@@ -32,11 +32,10 @@ public class UIGroupInfo : UIBase
         uiCamera = _uiCamera;
         itemBallGroup = _itemBallGroup;
         itemBallGroup.ActionOnBallNumChanged += OnActionOnBallNumChanged;
+        // Hidden before the initial update, so only a cup that is already full shows the mark.
+        picSuccess.gameObject.SetActive(false);
         // Runs once right away, so the label shows the current count before any change event.
         OnActionOnBallNumChanged(itemBallGroup.NowBalls, itemBallGroup.numBalls);
-        // This is hidden after the initial update, so a cup that is already full shows no success
-        // mark until its next change.
-        picSuccess.gameObject.SetActive(false);
         transform.SetAsFirstSibling();
     }
 

@@ -38,6 +38,7 @@ public class UIOptionView : UIBase
     {
         // Rewind so the panel shows collapsed the next time it opens.
         tweenOption.DORewind();
+        isOptionOut = false;
         base.Close(time);
     }
 

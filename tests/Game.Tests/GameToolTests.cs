@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
@@ -17,6 +18,17 @@ public class GameToolTests
         Assert.Equal(new[] { 1f, 128 / 255f, 0f, 64 / 255f }, new[] { color.r, color.g, color.b, color.a });
         Assert.Equal("1.23,-4,0.5", new Vector3(1.234f, -4, 0.5f).Vector3ToString());
         Assert.Equal(new Vector3(1.23f, -4, 0.5f), "1.23,-4,0.5".StringToVector3());
+        // A culture with decimal commas reads back what it wrote.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(new Vector3(1.23f, -4, 0.5f), new Vector3(1.234f, -4, 0.5f).Vector3ToString().StringToVector3());
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         Assert.Equal("Win_First_Level", "Win".PointNameFirst(true));
         Assert.Equal("Win_First", "Win".PointNameFirst(false));
         Assert.Equal(90, GameTool.AngleSigned(Vector3.right, Vector3.up, Vector3.forward), 3);
@@ -78,6 +90,9 @@ public class GameToolTests
     public void TimeComesFromTheServerAndGameTimeOrFromTheLocalClock()
     {
         GameWorld.Start();
+        // A zone that is neither UTC nor Hong Kong's, so an offset taken twice shows.
+        Environment.SetEnvironmentVariable("TZ", "America/New_York");
+        TimeZoneInfo.ClearCachedData();
         TcpListener free = new TcpListener(IPAddress.Loopback, 0);
         free.Start();
         int port = ((IPEndPoint)free.LocalEndpoint).Port;
@@ -92,20 +107,21 @@ public class GameToolTests
         {
             server.Stop();
         }
-        // The Hong Kong reply less 8 hours, with the local offset taken twice as the code does.
-        double offset = (DateTime.Now - DateTime.UtcNow).TotalSeconds;
-        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        Assert.InRange(GameTool.GetTime(), now + 2 * offset - 3, now + 2 * offset + 3);
+        // The Hong Kong reply less 8 hours reads as the local clock, as the other branch does.
+        long local = (DateTime.Now.Ticks - 621355968000000000L) / 10000000;
+        Assert.InRange(GameTool.GetTime(), local - 3, local + 3);
         long fetched = GameTool.GetTime();
         GameWorld.Run("wait 10");
         Assert.InRange(GameTool.GetTime() - fetched, 9, 11);
 
         FetchTime();
-        long local = (DateTime.Now.Ticks - 621355968000000000L) / 10000000;
+        local = (DateTime.Now.Ticks - 621355968000000000L) / 10000000;
         Assert.InRange(GameTool.GetTime(), local - 2, local + 2);
         GameWorld.Run("wait 10");
         Assert.InRange(GameTool.GetTime(), local - 2, local + 2);
         Environment.SetEnvironmentVariable("WWW_BASE", null);
+        Environment.SetEnvironmentVariable("TZ", null);
+        TimeZoneInfo.ClearCachedData();
     }
 
     // The request is real, so frames run until the answer or the failure has been taken.
